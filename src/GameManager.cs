@@ -204,9 +204,9 @@ public class GameManager : MonoBehaviour {
 
     private void RandomScenes() {
 
-        // The int overload of Random.Range excludes the max, so values are 1 to 9 and case 10
-        // never runs; odd values give scene 2 (five of nine), even values scene 3.
-        RandomIndex = Random.Range(1,10);
+        // The int overload of Random.Range excludes the max, so values are 1 to 10; odd values
+        // give scene 2 (five of ten), even values scene 3.
+        RandomIndex = Random.Range(1,11);
 
         switch (RandomIndex) {
             case 1:

@@ -73,9 +73,8 @@ public class MainMenu : MonoBehaviour {
     private void RandomScenes() {
 
 
-        // Max is exclusive: values 1 to 9, so case 10 is unreachable; 2, 4, 6, 7, 9 give scene 3
-        // and the rest scene 2.
-        RandomIndex = Random.Range(1, 10);
+        // Max is exclusive: values 1 to 10; 2, 4, 6, 7, 9 give scene 3 and the rest scene 2.
+        RandomIndex = Random.Range(1, 11);
 
         switch (RandomIndex)
         {

@@ -61,8 +61,6 @@ public class Mesin : MonoBehaviour {
                 motorJoin.motorSpeed = maxSpeed;
             }
 
-            // Acceleration is added a second time every step, even after clamping to maxSpeed.
-            motorJoin.motorSpeed += acceleration * Time.deltaTime;
             engine[0].useMotor = true;
             // JointMotor2D is a struct, so the changed copy must be assigned back to the joint.
             engine[0].motor = motorJoin;
