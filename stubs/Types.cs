@@ -114,10 +114,6 @@ namespace UnityEngine {
         public void SetBool(string name, bool value) {
             bools[name] = value;
         }
-
-        public bool GetBool(string name) {
-            return bools.GetValueOrDefault(name);
-        }
     }
 
     public class Sprite : Object { }
