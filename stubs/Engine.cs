@@ -58,8 +58,6 @@ namespace UnityEngine {
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
-
         public Component AddComponent(Type type) {
             var c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
@@ -182,6 +180,7 @@ namespace UnityEngine {
         public static void Reset() {
             objects.ForEach(Kill);
             objects.Clear();
+            doomed.Clear();
             routines.Clear();
             loading = null;
             pressed = null;
