@@ -178,8 +178,7 @@ namespace UnityEngine {
 
         // A clean engine: every object goes, kept ones too.
         public static void Reset() {
-            objects.ForEach(Kill);
-            objects.Clear();
+            foreach (var go in objects.ToArray()) Kill(go);
             doomed.Clear();
             routines.Clear();
             loading = null;
@@ -197,22 +196,19 @@ namespace UnityEngine {
             Time.time += Time.deltaTime;
             if (pressed != null) Input.down.Add(pressed.Value);
             pressed = null;
-            foreach (var mb in Behaviours().Where(b => !b.started)) {
+            foreach (var mb in Behaviours(true).Where(b => !b.started)) {
                 mb.started = true;
                 Send(mb, "Start", null);
             }
-            foreach (var mb in Behaviours()) Send(mb, "FixedUpdate", null);
+            foreach (var mb in Behaviours(true)) Send(mb, "FixedUpdate", null);
             Physics();
-            foreach (var mb in Behaviours()) Send(mb, "Update", null);
+            foreach (var mb in Behaviours(true)) Send(mb, "Update", null);
             foreach (var c in routines.ToArray())
                 if (c.routine.Current is not WaitForEndOfFrame && Time.time >= c.until - 0.001f) Step(c);
             Input.down.Clear();
             foreach (var c in routines.ToArray())
                 if (c.routine.Current is WaitForEndOfFrame) Step(c);
-            foreach (var go in doomed.ToArray()) {
-                Kill(go);
-                objects.Remove(go);
-            }
+            foreach (var go in doomed.ToArray()) Kill(go);
             doomed.Clear();
         }
 
@@ -220,21 +216,19 @@ namespace UnityEngine {
             scene = buildList.Find(s => s.index == loading.index);
             loading.progress = 1;
             loading = null;
-            foreach (var go in objects.Where(o => !o.keep).ToArray()) {
-                Kill(go);
-                objects.Remove(go);
-            }
+            foreach (var go in objects.Where(o => !o.keep).ToArray()) Kill(go);
             scene.build();
             Wake();
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours() {
-            return objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(b => b.awoken && b).ToArray();
+        // The behaviours of active objects, taken before any of them runs.
+        static MonoBehaviour[] Behaviours(bool awoken) {
+            return objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(b => b.awoken == awoken && b).ToArray();
         }
 
         // Awake for each active object that has not woken yet.
         internal static void Wake() {
-            foreach (var mb in objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(b => !b.awoken).ToArray()) {
+            foreach (var mb in Behaviours(false)) {
                 mb.awoken = true;
                 Send(mb, "Awake", null);
             }
@@ -255,6 +249,7 @@ namespace UnityEngine {
         }
 
         static void Kill(GameObject go) {
+            objects.Remove(go);
             go.destroyed = true;
             go.components.ForEach(c => c.destroyed = true);
             routines.RemoveAll(c => c.owner.gameObject == go);
