@@ -77,7 +77,7 @@ public class Mesin : MonoBehaviour {
             engine[0].motor = motorJoin;
 
         }
-        else if(GlobalValues.inc.IsGameover() && GlobalValues.inc.IsFinish()) {
+        else if(GlobalValues.inc.IsGameover() || GlobalValues.inc.IsFinish()) {
             engine[0].useMotor = true;
             motorJoin.motorSpeed = 0;
             engine[0].motor = motorJoin;

@@ -156,7 +156,7 @@ public class GameTests {
         Assert.Equal(1, Count(text, "Ad shown: video"));
         Assert.Equal("5", PlayerPrefs.GetString("Highscore"));
         Assert.Equal("5", PlayerPrefs.GetString("TempScore"));
-        Assert.False(Find("Bike").GetComponent<WheelJoint2D>().useMotor);
+        Assert.True(Find("Bike").GetComponent<WheelJoint2D>().useMotor);
         Do("coin");
         Assert.Equal(5, GlobalValues.inc.getScore());
     }
