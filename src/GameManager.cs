@@ -131,21 +131,21 @@ public class GameManager : MonoBehaviour {
         backsound.Stop();
 
         // Activation is held back so the fade and sound stop finish before the scene switches.
-        AsyncOperation oo = SceneManager.LoadSceneAsync(sceneIndex);
-        oo.allowSceneActivation = false;
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneIndex);
+        asyncLoad.allowSceneActivation = false;
 
         yield return new WaitForEndOfFrame();
 
         float progress = 0;
         // Waits about one frame per 0.1 of reported load progress; Unity reports at most 0.9 while
         // activation is held, so roughly nine frames.
-        while (progress < oo.progress) {
+        while (progress < asyncLoad.progress) {
             yield return null;
             progress += 0.1f;
         }
 
         yield return new WaitForEndOfFrame();
-        oo.allowSceneActivation = true;
+        asyncLoad.allowSceneActivation = true;
 
     }
 
@@ -155,20 +155,20 @@ public class GameManager : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         backsound.Stop();
 
-        AsyncOperation oo = SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().buildIndex);
-        oo.allowSceneActivation = false;
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().buildIndex);
+        asyncLoad.allowSceneActivation = false;
 
         yield return new WaitForEndOfFrame();
 
         float progress = 0;
-        while (progress < oo.progress)
+        while (progress < asyncLoad.progress)
         {
             yield return null;
             progress += 0.1f;
         }
 
         yield return new WaitForEndOfFrame();
-        oo.allowSceneActivation = true;
+        asyncLoad.allowSceneActivation = true;
     }
 
     IEnumerator SwitchToMainMenu() {
@@ -180,15 +180,15 @@ public class GameManager : MonoBehaviour {
         
 
         // The scene is loaded by name, so it must be in the build settings as "Main Menu".
-        AsyncOperation oo = SceneManager.LoadSceneAsync("Main Menu");
-        oo.allowSceneActivation = false;
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync("Main Menu");
+        asyncLoad.allowSceneActivation = false;
 
         UI[4].SetActive(true);
         backsound.Stop();
 
         // Fixed one-second wait instead of polling progress before switching.
         yield return new WaitForSeconds(1f);
-        oo.allowSceneActivation = true;
+        asyncLoad.allowSceneActivation = true;
     }
 
     private void showAds() {

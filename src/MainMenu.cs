@@ -49,8 +49,8 @@ public class MainMenu : MonoBehaviour {
         yield return new WaitForSeconds(1f);
 
         // The scene was chosen by ienumStart when the menu opened.
-        AsyncOperation oo = SceneManager.LoadSceneAsync(sceneIndex, LoadSceneMode.Single);
-        oo.allowSceneActivation = false;
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneIndex, LoadSceneMode.Single);
+        asyncLoad.allowSceneActivation = false;
 
         ui[1].SetActive(true);
         // Set before activation so menu-only animations stop as the stage loads.
@@ -58,7 +58,7 @@ public class MainMenu : MonoBehaviour {
         backsound.Stop();
         sepeda.Stop();
         yield return new WaitForSeconds(1f);
-        oo.allowSceneActivation = true;
+        asyncLoad.allowSceneActivation = true;
 
     }
 
